@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityEngine.Advertisements;
+using UnityEngine.SceneManagement;
+ 
+public class More : MonoBehaviour
+{
+	/// <summary>
+	/// Unity never calls OnClick on its own; something must invoke it by name.
+	/// </summary>
+	void OnClick()
+	{
+        MainMenu.More ();
+	}
+}
