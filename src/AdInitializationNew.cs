@@ -33,6 +33,7 @@ public class AdInitializationNew : MonoBehaviour {
         // Invoked by name; renaming ShowInterstitial silently breaks this.
         Invoke("ShowInterstitial", 2);
         
+        StartCoroutine(AsynchronousLoad(Application.loadedLevel + 1));
     }
 
 

@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using UnityEngine.Advertisements;
-using UnityEngine.SceneManagement;
  
 public class More : MonoBehaviour
 {
