@@ -19,6 +19,16 @@ public class GameTests : Play
 
     static int Count(string output, string text) => output.Split(text).Length - 1;
 
+    // Play has stopped behind the dialog: its box shown, the HUD gone, time nearly stopped, audio paused.
+    static void StoppedBehind(string dialog)
+    {
+        Assert.True(Shown(dialog));
+        Assert.False(Shown("KMP"));
+        Assert.Null(Hud("TimeStyle"));
+        Assert.Equal(0.001f, Time.timeScale);
+        Assert.True(AudioListener.pause);
+    }
+
     [Theory]
     [InlineData(1, "True", "0/120", "04:59", "Environment1", 680f, 62f, 315f, 0f)]
     [InlineData(2, "False", "0/220", "09:59", "Environment2", 770f, 60f, 315f, 0f)]
@@ -47,11 +57,7 @@ public class GameTests : Play
 
         var output = PlayLevel(1, "drift 130", "wait 5");
 
-        Assert.True(Shown("LevelCompleteDB"));
-        Assert.False(Shown("KMP"));
-        Assert.Null(Hud("PointStyle"));
-        Assert.Equal(0.001f, Time.timeScale);
-        Assert.True(AudioListener.pause);
+        StoppedBehind("LevelCompleteDB");
         Assert.Equal(1, Count(output, "ad: Unity ad"));
         Assert.Equal(230, PlayerPrefs.GetFloat("TotalScore"));
 
@@ -91,10 +97,7 @@ public class GameTests : Play
     {
         var output = PlayLevel(1, "drift 50", "wait 301", "wait 5");
 
-        Assert.True(Shown("GameOverDB"));
-        Assert.False(Shown("KMP"));
-        Assert.Equal(0.001f, Time.timeScale);
-        Assert.True(AudioListener.pause);
+        StoppedBehind("GameOverDB");
         Assert.Equal(2, Count(output, "ad: interstitial ca-app-pub-3940256099942544/1033173712 shown"));
         Assert.Equal(50, PlayerPrefs.GetFloat("TotalScore"));
     }
@@ -105,11 +108,7 @@ public class GameTests : Play
         var output = PlayLevel(1, "wait 10", "key Escape", "wait 1");
 
         Assert.Equal(1, Count(output, "ad: Unity ad"));
-        Assert.True(Shown("pauseDB"));
-        Assert.False(Shown("KMP"));
-        Assert.Null(Hud("TimeStyle"));
-        Assert.Equal(0.001f, Time.timeScale);
-        Assert.True(AudioListener.pause);
+        StoppedBehind("pauseDB");
 
         PlayLevel(1, "wait 10", "key Escape", "wait 1", "tap ResumeStyle", "wait 0.02");
 
