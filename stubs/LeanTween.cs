@@ -20,7 +20,14 @@ public class LTRect
     }
 
     public float x => Place().x;
-    public Rect rect => new Rect(Place().x, Place().y, width, height);
+    public Rect rect
+    {
+        get
+        {
+            var place = Place();
+            return new Rect(place.x, place.y, width, height);
+        }
+    }
 
     internal void MoveTo(Vector2 target, float time)
     {
