@@ -264,6 +264,7 @@ public class GameGUI : MonoBehaviour {
 				PauseButton.SetActive(true);
 				
 				Time.timeScale = 1.0f;
+				AudioListener.pause = PlayerPrefs.GetString("MusicOn") != "True";
 				
                 }
 

@@ -242,7 +242,10 @@ public class MainMenu : MonoBehaviour
             BackButton.SetActive(true);
         }
 
-        ControlSelection();
+        if (Status == "mainmenu")
+        {
+            ControlSelection();
+        }
     }
 
     void OnGUI()

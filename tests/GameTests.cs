@@ -116,6 +116,7 @@ public class GameTests : Play
         Assert.True(Shown("PauseButton"));
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal("04:50", Hud("TimeStyle"));
+        Assert.False(AudioListener.pause);
     }
 
     // Each dialog's Restart reloads the level afresh, and its Menu goes to the menu; only the

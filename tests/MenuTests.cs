@@ -109,6 +109,10 @@ public class MenuTests : Play
         Assert.False(Shown("SteeringSelect"));
         Assert.True(Shown("UIButton"));
         Assert.True(Shown("Steering"));
+
+        Run("wait 3", "tap Tilt", "tap playButton");
+        Assert.False(Shown("TiltSelect"));
+        Assert.False(Shown("UIButton"));
     }
 
     [Fact]
