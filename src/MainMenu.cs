@@ -100,8 +100,8 @@ public class MainMenu : MonoBehaviour
 
         // Both buttons start at y = h, just below the screen, and the exit tween slides them up to
         // h * 0.5. On 1280x720 the Yes button is 204.8 x 72 at x 307.2.
-        YesRect = new LTRect(w * 0.24f, (float)h, w * 0.16f, h * 0.1f);
-        NoRect = new LTRect(w * 0.6f, (float)h, w * 0.16f, h * 0.1f);
+        YesRect = new LTRect(w * 0.24f, h, w * 0.16f, h * 0.1f);
+        NoRect = new LTRect(w * 0.6f, h, w * 0.16f, h * 0.1f);
 
         clicksound = Resources.Load("click") as AudioClip;
 
@@ -176,8 +176,8 @@ public class MainMenu : MonoBehaviour
 
                 // Buttons go back below the screen and animated is cleared, so the next Escape
                 // replays the slide-in.
-                YesRect = new LTRect(w * 0.24f, (float)h, w * 0.16f, h * 0.1f);
-                NoRect = new LTRect(w * 0.6f, (float)h, w * 0.16f, h * 0.1f);
+                YesRect = new LTRect(w * 0.24f, h, w * 0.16f, h * 0.1f);
+                NoRect = new LTRect(w * 0.6f, h, w * 0.16f, h * 0.1f);
 
                 animated = false;
             }
@@ -301,24 +301,24 @@ public class MainMenu : MonoBehaviour
                 // car.
                 if (count == 1)
                 {
-                    Unlock.text = "$ 200".ToString();
+                    Unlock.text = "$ 200";
                 }
 
                 else if (count == 2)
                 {
-                    Unlock.text = "$ 500".ToString();
+                    Unlock.text = "$ 500";
                 }
                 else if (count == 3)
                 {
-                    Unlock.text = "$ 800".ToString();
+                    Unlock.text = "$ 800";
                 }
                 else if (count == 4)
                 {
-                    Unlock.text = "$ 1200".ToString();
+                    Unlock.text = "$ 1200";
                 }
                 else if (count == 5)
                 {
-                    Unlock.text = "$ 1600".ToString();
+                    Unlock.text = "$ 1600";
                 }
             }
 
@@ -357,8 +357,8 @@ public class MainMenu : MonoBehaviour
 
                 ExitDialog.SetActive(false);
 
-                YesRect = new LTRect(w * 0.24f, (float)h, w * 0.16f, h * 0.1f);
-                NoRect = new LTRect(w * 0.6f, (float)h, w * 0.16f, h * 0.1f);
+                YesRect = new LTRect(w * 0.24f, h, w * 0.16f, h * 0.1f);
+                NoRect = new LTRect(w * 0.6f, h, w * 0.16f, h * 0.1f);
 
                 animated = false;
             }
@@ -485,8 +485,7 @@ public class MainMenu : MonoBehaviour
     {
         // Integer division truncates: 1280x720 with Ratio 20 gives 36. A Ratio of 0 throws
         // DivideByZeroException.
-        int ResultFontSize = Mathf.Min(Screen.width, Screen.height) / Ratio;
-        return ResultFontSize;
+        return Mathf.Min(Screen.width, Screen.height) / Ratio;
     }
 
     public static void Share()
