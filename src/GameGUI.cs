@@ -403,7 +403,6 @@ public class GameGUI : MonoBehaviour {
 	/// chain then moves 1→2, 2→3 (only if level2 is set) and 3→1.
 	/// </summary>
 	private void UnlockCars(){
-		string scoreR = PlayerPrefs.GetFloat("TotalScore").ToString();
 		if(PlayerPrefs.GetInt("HighestLevelAchieved") == 1 && PlayerPrefs.GetFloat("TotalScore") >= 200.0f)
 		{
 			PlayerPrefs.SetInt("HighestLevelAchieved", 2);
